@@ -181,9 +181,10 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Tests
             thread.SetApartmentState(ApartmentState.STA);
             thread.IsBackground = true;
             thread.Start();
-            Assert.True(thread.Join(TimeSpan.FromSeconds(60)), "The program did not close.");
+            bool closed = thread.Join(TimeSpan.FromSeconds(60));
             if (m_failure != null)
                 ExceptionDispatchInfo.Capture(m_failure).Throw();
+            Assert.True(closed, "The program did not close.");
         }
 
         /// <summary>
