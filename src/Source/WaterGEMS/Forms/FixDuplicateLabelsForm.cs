@@ -394,7 +394,7 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
         private Dictionary<string, List<int>> ElementLabelsToIdDictionary(HmIDCollection duplicateElementIDs)
         {
 
-            Dictionary<string, List<int>> labelsTodID = new Dictionary<string, List<int>>();
+            Dictionary<string, List<int>> labelsToIDs = new Dictionary<string, List<int>>();
 
             m_notifications = new Dictionary<int, Notification>();
 
@@ -414,20 +414,20 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
                 Notifications.Add(currentElementID, currentNotification);
 
                 List<int> ids;
-                if (!labelsTodID.TryGetValue(elementLabel, out ids))
+                if (!labelsToIDs.TryGetValue(elementLabel, out ids))
                 {
                     ids = new List<int>();
                     ids.Add(currentElementID);
-                    labelsTodID.Add(elementLabel, ids);
+                    labelsToIDs.Add(elementLabel, ids);
                 }
                 else
                 {
                     ids.Add(currentElementID);
-                    labelsTodID[elementLabel] = ids;
+                    labelsToIDs[elementLabel] = ids;
                 }
             }
 
-            return labelsTodID;
+            return labelsToIDs;
         }
 
         private void UpdateDuplicateLabel(Dictionary<string, List<int>> labelToIDs)
