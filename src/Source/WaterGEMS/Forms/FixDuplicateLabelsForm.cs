@@ -245,9 +245,9 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
 
             this.Icon = (System.Drawing.Icon)Haestad.Support.Support.GraphicResourceManager.Current["backgroundlayers"];
 
-            buttonBrowse.Image = (System.Drawing.Image)(Haestad.Support.Support.GraphicResourceManager.Current["open"] as System.Drawing.Icon).ToBitmap();
-            buttonAnalyze.Image = (System.Drawing.Image)(Haestad.Support.Support.GraphicResourceManager.Current["validate"] as System.Drawing.Icon).ToBitmap();
-            buttonFix.Image = (System.Drawing.Image)(Haestad.Support.Support.GraphicResourceManager.Current["compute"] as System.Drawing.Icon).ToBitmap();
+            buttonBrowse.Image = (Haestad.Support.Support.GraphicResourceManager.Current["open"] as System.Drawing.Icon).ToBitmap();
+            buttonAnalyze.Image = (Haestad.Support.Support.GraphicResourceManager.Current["validate"] as System.Drawing.Icon).ToBitmap();
+            buttonFix.Image = (Haestad.Support.Support.GraphicResourceManager.Current["compute"] as System.Drawing.Icon).ToBitmap();
 
         }
 
@@ -385,7 +385,7 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
                 elementIds[i] = elementTypes[i].Id;
             }
 
-            duplicateElementIDs = ((IDomainDataSetSearch)DomainDataSet).GetElementIDsWithDuplicateLabels((ModelingElementType)(int)ElementType.HydraulicElement, elementIds, false);
+            duplicateElementIDs = ((IDomainDataSetSearch)DomainDataSet).GetElementIDsWithDuplicateLabels((ModelingElementType)ElementType.HydraulicElement, elementIds, false);
 
             return duplicateElementIDs;
 
