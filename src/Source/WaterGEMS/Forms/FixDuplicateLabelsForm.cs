@@ -376,8 +376,6 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
 
         private HmIDCollection FindElementIDsWithDuplicateLabel()
         {
-            HmIDCollection duplicateElementIDs;
-
             DomainElementTypeCollection elementTypes = DomainDataSet.DomainDataSetType().DomainElementTypes(false);
             int[] elementIds = new int[elementTypes.Count];
             for (int i = 0; i < elementIds.Length; i++)
@@ -385,9 +383,7 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
                 elementIds[i] = elementTypes[i].Id;
             }
 
-            duplicateElementIDs = ((IDomainDataSetSearch)DomainDataSet).GetElementIDsWithDuplicateLabels((ModelingElementType)ElementType.HydraulicElement, elementIds, false);
-
-            return duplicateElementIDs;
+            return ((IDomainDataSetSearch)DomainDataSet).GetElementIDsWithDuplicateLabels((ModelingElementType)ElementType.HydraulicElement, elementIds, false);
 
         }
 
