@@ -377,13 +377,13 @@ namespace ALDELIN.NET.FixDuplicateLabels.WaterGEMS.Forms
         private HmIDCollection FindElementIDsWithDuplicateLabel()
         {
             DomainElementTypeCollection elementTypes = DomainDataSet.DomainDataSetType().DomainElementTypes(false);
-            int[] elementIds = new int[elementTypes.Count];
-            for (int i = 0; i < elementIds.Length; i++)
+            int[] elementTypeIds = new int[elementTypes.Count];
+            for (int i = 0; i < elementTypeIds.Length; i++)
             {
-                elementIds[i] = elementTypes[i].Id;
+                elementTypeIds[i] = elementTypes[i].Id;
             }
 
-            return ((IDomainDataSetSearch)DomainDataSet).GetElementIDsWithDuplicateLabels((ModelingElementType)ElementType.HydraulicElement, elementIds, false);
+            return ((IDomainDataSetSearch)DomainDataSet).GetElementIDsWithDuplicateLabels((ModelingElementType)ElementType.HydraulicElement, elementTypeIds, false);
 
         }
 
